@@ -4,7 +4,7 @@ using DG.Tweening;
 public partial class WorldTile : MonoBehaviour {
     public bool hasShadow = true;
     public bool outlineMe = true;
-    public GameGlobals.ColourType eColourType = GameGlobals.ColourType.Red;
+    public GameGlobals.ColourType eColourType = GameGlobals.ColourType.All;
     public bool ghost = false;
     public UnityEngine.Sprite glowSprite;
     public bool useCustomColour = false;
