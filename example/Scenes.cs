@@ -57,6 +57,10 @@ public static class Scenes {
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
+	static GameObject InputManager() {
+		return Engine.CreatePrefab("Rewired Input Manager", typeof(Rewired.InputManager));
+	}
+
 	// Kept across scenes by the game itself: the globals, the audio and the input.
 	static void Loader() {
 		Make("Loader", null, typeof(Loader));
@@ -64,7 +68,7 @@ public static class Scenes {
 		AudioHandler audio = Make("AudioHandler", null, typeof(AudioHandler)).GetComponent<AudioHandler>();
 		audio.intensityRanges = Enumerable.Range(0, 7).Select(i => new IntensityValues()).ToArray();
 		Make("PlaylistController", null, typeof(PlaylistController));
-		Make("Rewired Input Manager", null, typeof(Rewired.InputManager));
+		UnityEngine.Object.Instantiate(InputManager());
 		Map();
 	}
 
@@ -219,7 +223,7 @@ public static class Scenes {
 		players.orangePlayer = Player(GameGlobals.ColourType.Orange, false);
 
 		UIManager hud = Add<UIManager>("HUD", null, typeof(CanvasGroup));
-		hud.rewiredInputManagerPrefab = Engine.CreatePrefab("Rewired Input Manager", typeof(Rewired.InputManager));
+		hud.rewiredInputManagerPrefab = InputManager();
 		hud.vignette = Add<CanvasGroup>("Vignette", hud.transform);
 		hud.levelNumberText = Label("LevelNumber", hud.transform);
 		hud.levelParTimeText = Label("ParTime", hud.transform);

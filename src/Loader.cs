@@ -15,6 +15,7 @@ public class Loader : MonoBehaviour {
             return;
         }
         Instance = this;
+        AudioReady = AudioHandler.Instance != null;    // kept from before a reload, it has started already
     }
 
     void Update() {

@@ -28,6 +28,7 @@ public partial class MapGenerator {
             case MapState.Static:
                 if (unlockingFinished) {
                     FadeInInfo();
+                    currentAlert = AlertMessages.None;
                     CheckAlert();
                     StatManager.Instance.SwitchOnTicker();
                     TurnOnAbilityToSelect();
@@ -159,11 +160,15 @@ public partial class MapGenerator {
         confirmHeaderText.text = I2.Loc.LocalizationManager.GetTermTranslation(headerTerm);
         confirmWarningText.text = I2.Loc.LocalizationManager.GetTermTranslation(warningTerm);
         confirmOptionSelected = 0;
-        confirmPanel.alpha = 1f;
-        optionsPanel.alpha = 0f;
         PlaceConfirmSelector();
+        OpenPanel(confirmPanel, confirmState);
+    }
+
+    private void OpenPanel(CanvasGroup panel, MapState panelState) {
+        optionsPanel.alpha = 0f;
+        panel.alpha = 1f;
         AudioHandler.Instance.UISelect();
-        State = confirmState;
+        State = panelState;
     }
 
     // Back from a panel to the options, or to the map when the options are not open
@@ -191,27 +196,18 @@ public partial class MapGenerator {
                 BuildStatList();
                 statOptionSelected = 0;
                 PlaceStatSelector();
-                optionsPanel.alpha = 0f;
-                statsPanel.alpha = 1f;
-                AudioHandler.Instance.UISelect();
-                State = MapState.Statistics;
+                OpenPanel(statsPanel, MapState.Statistics);
                 break;
             case OptionSelection.ScreenResolution:
                 BuildResolutionList();
                 resolutionOptionSelected = 0;
                 PlaceResolutionSelector();
-                optionsPanel.alpha = 0f;
-                resolutionPanel.alpha = 1f;
-                AudioHandler.Instance.UISelect();
-                State = MapState.ScreenResolution;
+                OpenPanel(resolutionPanel, MapState.ScreenResolution);
                 break;
             case OptionSelection.Credits:
                 creditOptionSelected = 0;
                 PlaceCreditsSelector();
-                optionsPanel.alpha = 0f;
-                creditsPanel.alpha = 1f;
-                AudioHandler.Instance.UISelect();
-                State = MapState.Credits;
+                OpenPanel(creditsPanel, MapState.Credits);
                 break;
             case OptionSelection.DeleteSave:
                 OpenConfirm(MapState.DeleteSaveConfirm, "UI_CONFIRM_DELETE", "UI_CONFIRM_DELETE_WARNING");

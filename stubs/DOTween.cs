@@ -11,9 +11,7 @@ namespace DG.Tweening {
 
 public enum Ease {
     Linear,
-    InOutQuad,
-    OutCubic,
-    OutBack
+    OutCubic
 }
 
 public delegate void TweenCallback();
@@ -44,14 +42,8 @@ public class Tween {
     }
 
     internal float Evaluate(float t) {
-        switch (ease) {
-            case Ease.InOutQuad:
-                return t < 0.5f ? 2f * t * t : 1f - (2f - 2f * t) * (2f - 2f * t) / 2f;
-            case Ease.OutCubic:
-                return 1f - (1f - t) * (1f - t) * (1f - t);
-            case Ease.OutBack:
-                return 1f + 2.70158f * (t - 1f) * (t - 1f) * (t - 1f) + 1.70158f * (t - 1f) * (t - 1f);
-        }
+        if (ease == Ease.OutCubic)
+            return 1f - (1f - t) * (1f - t) * (1f - t);
         return t;
     }
 }
@@ -193,10 +185,6 @@ public static class DOTween {
     }
 
     public static int DOKill(this Component target, bool complete = false) {
-        return Kill(target, complete);
-    }
-
-    public static int DOKill(this Material target, bool complete = false) {
         return Kill(target, complete);
     }
 
