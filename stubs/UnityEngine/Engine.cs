@@ -9,12 +9,9 @@ using System.Reflection;
 
 namespace UnityEngine {
 	public static class Engine {
-		internal class PendingInvoke { public MonoBehaviour behaviour; public string method; public float at; }
-
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
-		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		private static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
 		private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		private static bool building;
@@ -47,7 +44,6 @@ namespace UnityEngine {
 		public static void Frame(float deltaTime) {
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			Time.frameCount++;
 			keysDown = keysPressed;
 			keysPressed = new HashSet<KeyCode>();
 			List<MonoBehaviour> running = behaviours.Where(b => b).ToList();
@@ -60,11 +56,6 @@ namespace UnityEngine {
 					if (body && !body.isKinematic) go.transform.position += (Vector3)(body.velocity * deltaTime);
 				}
 			ForEachStarted(running, "Update");
-			ForEachStarted(running, "LateUpdate");
-			foreach (PendingInvoke invoke in invokes.Where(i => i.at <= Time.time).ToList()) {
-				invokes.Remove(invoke);
-				if (invoke.behaviour) invoke.behaviour.Call(invoke.method);
-			}
 			foreach (Object obj in destroyQueue.ToList()) Object.DestroyImmediate(obj);
 			destroyQueue.Clear();
 			behaviours.RemoveAll(b => !b);
@@ -88,7 +79,6 @@ namespace UnityEngine {
 			objects.Clear();
 			behaviours.Clear();
 			destroyQueue.Clear();
-			invokes.Clear();
 			pendingAwake.Clear();
 			Exceptions.Clear();
 			keysPressed.Clear();
@@ -98,7 +88,6 @@ namespace UnityEngine {
 			QuitRequested = false;
 			Time.time = 0;
 			Time.deltaTime = 0;
-			Time.frameCount = 0;
 			Random.generator = new System.Random(0);
 			Screen.currentResolution = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
 			Screen.fullScreen = true;
@@ -124,7 +113,6 @@ namespace UnityEngine {
 			if (building) { if (!pendingAwake.Contains(b)) pendingAwake.Add(b); return; }
 			b.awoken = true;
 			b.Call("Awake");
-			if (b && b.isActiveAndEnabled) b.Call("OnEnable");
 		}
 
 		internal static void AwakeTree(GameObject go) {
@@ -151,25 +139,18 @@ namespace UnityEngine {
 
 	public static class Input {
 		public static bool GetKeyDown(KeyCode key) { return Engine.keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Engine.keysDown.Contains(key); }
-		public static bool anyKeyDown { get { return Engine.keysDown.Count > 0; } }
 		public static string[] GetJoystickNames() { return new string[0]; }
 	}
 
 	public static class Time {
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static int frameCount { get; internal set; }
-		public static float timeScale = 1f;
 	}
 
 	public static class Debug {
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 	}
 
 	public enum SystemLanguage { English, French, Spanish, Italian, German }
@@ -264,7 +245,7 @@ namespace UnityEngine {
 					values.Clear();
 					if (File.Exists(file))
 						foreach (string[] cells in File.ReadAllLines(file).Select(l => l.Split('\t')).Where(c => c.Length == 3))
-							values[cells[1]] = cells[0] == "i" ? int.Parse(cells[2]) : cells[0] == "f" ? float.Parse(cells[2], System.Globalization.CultureInfo.InvariantCulture) : (object)cells[2];
+							values[cells[1]] = cells[0] == "i" ? int.Parse(cells[2]) : (object)float.Parse(cells[2], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				return values;
 			}
@@ -275,15 +256,11 @@ namespace UnityEngine {
 
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 
 		public static void Save() {
-			File.WriteAllLines(loadedFrom, Values.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + p.Key + "\t" + Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture)));
+			File.WriteAllLines(loadedFrom, Values.Select(p => (p.Value is int ? "i" : "f") + "\t" + p.Key + "\t" + Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture)));
 		}
 	}
 }

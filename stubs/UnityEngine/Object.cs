@@ -38,14 +38,6 @@ namespace UnityEngine {
 			if (go) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object {
-			foreach (GameObject go in Engine.SceneObjects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is T found) return found;
-			return null;
-		}
-
 		public static T Instantiate<T>(T original) where T : Object {
 			GameObject source = original as GameObject ?? (original as Component).gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -165,16 +157,6 @@ namespace UnityEngine {
 				if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public T GetComponentInChildren<T>() {
-			T found = GetComponent<T>();
-			if (found is Object o && o) return found;
-			foreach (Transform child in transform.children)
-				if (child.gameObject.activeInHierarchy) {
-					found = child.gameObject.GetComponentInChildren<T>();
-					if (found is Object f && f) return found;
-				}
-			return default(T);
-		}
 
 		public static GameObject Find(string name) {
 			foreach (GameObject go in Engine.SceneObjects)
@@ -200,7 +182,6 @@ namespace UnityEngine {
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 
 		internal override void DestroyNow() {
 			if (this is Transform) { gameObject.DestroyNow(); return; }
@@ -216,10 +197,6 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
-
-		public void Invoke(string methodName, float time) {
-			Engine.invokes.Add(new Engine.PendingInvoke { behaviour = this, method = methodName, at = Time.time + time });
-		}
 
 		internal void Call(string method) {
 			MethodInfo m = Engine.FindMethod(GetType(), method);
@@ -252,8 +229,6 @@ namespace UnityEngine {
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
 
 		public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
@@ -301,9 +276,5 @@ namespace UnityEngine {
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 offsetMin, offsetMax;
 		public Rect rect { get { return new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y); } }
-		public Vector2 anchoredPosition {
-			get { return localPosition; }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
 	}
 }

@@ -65,7 +65,6 @@ namespace UnityEngine {
 		public int particleCount { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Pause() { isPlaying = false; }
-		public void Stop() { isPlaying = false; particleCount = 0; }
 		public void Emit(int count) { particleCount += count; }
 	}
 
