@@ -11,10 +11,16 @@ public static class LocalizationManager {
     private static readonly List<string> languages;
     private static readonly Dictionary<string, List<string>> terms = new Dictionary<string, List<string>>();
 
-    public static string CurrentLanguage { get; set; } = "English";
+    private static string currentLanguage;
+
+    // Remembered in PlayerPrefs under "I2 Language" (here the language's column) and selected again at start-up.
+    public static string CurrentLanguage {
+        get { return currentLanguage ?? (currentLanguage = languages[PlayerPrefs.GetInt("I2 Language", 1)]); }
+        set { currentLanguage = value; PlayerPrefs.SetInt("I2 Language", languages.IndexOf(value)); }
+    }
 
     static LocalizationManager() {
-        Engine.OnReset += () => CurrentLanguage = "English";
+        Engine.OnReset += () => currentLanguage = null;
         using (StreamReader reader = new StreamReader(typeof(LocalizationManager).Assembly.GetManifestResourceStream("I2Languages.csv"))) {
             languages = ReadRow(reader.ReadLine());
             string line;

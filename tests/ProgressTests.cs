@@ -131,6 +131,7 @@ public class ProgressTests : TestGame {
 		Save.SFXVolume = 3;
 		Save.MusicVolume = 6;
 		Save.RenderMode = RenderEffects.RenderEffect.RE_invert;
+		Globals.CycleLanguage(true);
 		LevelData spikes = Played("spikes", 3f, 1, 2);
 
 		Save.DeleteSave();
@@ -146,6 +147,7 @@ public class ProgressTests : TestGame {
 		Assert.Equal(3f, Save.SFXVolume);
 		Assert.Equal(6f, Save.MusicVolume);
 		Assert.Equal(RenderEffects.RenderEffect.RE_invert, Save.RenderMode);
+		Assert.Equal("French", I2.Loc.LocalizationManager.CurrentLanguage);
 		Assert.Equal(0.3f, MasterAudio.BusVolumes["SFX"]);
 		Assert.Equal(0.6f, MasterAudio.PlaylistMasterVolume);
 		Assert.Empty(Engine.Exceptions);

@@ -21,7 +21,7 @@ namespace UnityEngine {
 
 		public static Func<string, bool> SceneBuilder;
 		public static bool QuitRequested;
-		public static string PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Program");
+		public static string PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "Program");
 		public static event Action OnReset;
 		public static readonly List<Exception> Exceptions = new List<Exception>(); // thrown by scripts: logged, and the frame goes on, as in Unity
 
