@@ -168,7 +168,7 @@ public static class Scenes {
 		}
 		logo scene = Add<logo>("Logo", null, typeof(CanvasGroup));
 		Transform root = scene.transform;
-		scene.wholeScene = Add<CanvasGroup>("Whole", root);
+		scene.wholeScene = scene.GetComponent<CanvasGroup>();
 		scene.gradients = Add<CanvasGroup>("Gradients", root);
 		scene.logos = Add<CanvasGroup>("Logos", root);
 		Label("LogoText", scene.logos.transform, "Presented by the makers");

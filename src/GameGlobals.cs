@@ -234,9 +234,12 @@ public class GameGlobals : MonoBehaviour {
 
 	private LevelData NextLevelIterate(int stage, int number) {
 		number++;
-		if (number > LEVELS_PER_SET) {
+		if (number > LEVELS_PER_SET + 1) {	//the unshifted rows of the map hold a 19th level
 			stage++;
 			number = 1;
+		}
+		if (stage > _levels[_levels.Count - 1].Stage) {
+			return null;	//past the last level
 		}
 		LevelData next_level = GetLevel(stage, number);
 		if (next_level == null) {

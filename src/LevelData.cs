@@ -198,7 +198,7 @@ public class LevelData {
     {
         get
         {
-            float rtnValue = Prefs.GetFloat(mPlayTimeString, 0f, Prefs.CloudResolveRule.Smaller);
+            float rtnValue = Prefs.GetFloat(mPlayTimeString, 0f, Prefs.CloudResolveRule.Larger);
             return rtnValue;
         }
         set

@@ -20,6 +20,7 @@ public class PlayerManager : MonoBehaviour {
 		if(PlayerManager.Instance){
 			Debug.LogError("TWO PLAYER MANAGERS SITTING IN A TREE");
 			DestroyImmediate (this.gameObject); 
+			return;
 		}
 		else {
 			PlayerManager.Instance = this; 

@@ -31,7 +31,7 @@ public class SceneFade : MonoBehaviour
     private void Resize()
     {
         float cameraHeight = Camera.main.orthographicSize * 2;
-        Vector2 cameraSize = new Vector2(cameraHeight * 16 / 9, cameraHeight);
+        Vector2 cameraSize = new Vector2(cameraHeight * Camera.main.aspect, cameraHeight);
 
         Vector2 spriteSize = new Vector2(spriteRenderer.sprite.bounds.size.x, spriteRenderer.sprite.bounds.size.y);
 

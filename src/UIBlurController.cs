@@ -65,4 +65,9 @@ public class UIBlurController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        Destroy(blurMaterial);
+    }
+
 }

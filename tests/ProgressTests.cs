@@ -43,6 +43,10 @@ public class ProgressTests : TestGame {
 		Engine.Frame(1 / 30f);
 		Assert.Same(following, Globals.CurrentLevel);
 		Assert.Equal("02x03", Globals.NextLevel.FormattedLevelString);
+
+		SceneManager.LoadScene("eyes_1");
+		Engine.Frame(1 / 30f);
+		Assert.Null(Globals.NextLevel);
 		Assert.Empty(Engine.Exceptions);
 	}
 

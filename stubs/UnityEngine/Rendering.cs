@@ -70,6 +70,7 @@ namespace UnityEngine {
 
 	public class Camera : Behaviour {
 		public float orthographicSize = 5f;
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public static Camera main {
 			get {
 				foreach (GameObject go in Engine.SceneObjects)
