@@ -246,7 +246,7 @@ public class AudioHandler : MonoBehaviour
         }
 
         // Reset to a value of 6 for next frame
-        lowestBulletDistanceThisFrame = 6;
+        lowestBulletDistanceThisFrame = DEFAULT_BULLET_DISTANCE;
     }
 
     //**************************************************

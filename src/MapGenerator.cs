@@ -620,7 +620,7 @@ public partial class MapGenerator : MonoBehaviour {
     private void BuildStatList() {
         while (statItemContainer.transform.childCount > 0)
             DestroyImmediate(statItemContainer.transform.GetChild(0).gameObject);
-        for (int i = 0; i < 20; i++) {
+        for (int i = 0; i < (int)StatManager.Stats.MAX; i++) {
             StatManager.Stats statEnum = (StatManager.Stats)i;
             if (StatManager.Instance.StatShouldBeShown(statEnum)) {
                 GameObject statClone = Instantiate(statItemPrefab);

@@ -130,14 +130,14 @@ public class StatManager : MonoBehaviour {
 		///////////
 		// SELECT A RANDOM STAT FROM A RESTRICTED RANGE
 		while(	stat == lastTickerStat || 
-				stat == 0 || stat == 6 ||
+				stat == (int)Stats.PercentageComplete || stat == (int)Stats.CompletionTime ||
 				(!StatShouldBeShown ((StatManager.Stats)stat)) || 
 				StatValue((StatManager.Stats)stat) == NA_STRING)
 			stat = Random.Range (0, (int)Stats.MAX);
 
 		///////////
 		// FIRST LINE OF TICKER STATS SHOULD BE ALWAYS "% COMPLETE" and "SECOND STAT, RANDOMIZED"
-		statHeader.text = StatLabel(Stats.PercentageComplete) + " : " + statValues[0] + "\n";
+		statHeader.text = StatLabel(Stats.PercentageComplete) + " : " + statValues[(int)StatValues.PercentageComplete] + "\n";
 		statTicker.text = StatLabel((StatManager.Stats)stat) + " : ";
 
 		///////////
@@ -271,7 +271,7 @@ public class StatManager : MonoBehaviour {
 		
 		int fastestLevel = 0;
 		int fastestStage = 0;
-		float fastestTime = 1000000000.0f;
+		float fastestTime = LevelData.MAX_TIME;
 		
 		int slowestLevel = 0;
 		int slowestStage = 0;
@@ -346,13 +346,13 @@ public class StatManager : MonoBehaviour {
 					
 					// Slowest level
 					if(playerTime > slowestTime &&
-					   playerTime != 1000000000.0f){
+					   playerTime != LevelData.MAX_TIME){
 						slowestStage = data.Stage;
 						slowestLevel = data.Number;
 						slowestTime = playerTime;
 					}									
 
-					if(playerTime != 1000000000.0f){
+					if(playerTime != LevelData.MAX_TIME){
 						fastestAverageTime += playerTime;
 						designersFired++;
 					}
