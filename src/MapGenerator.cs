@@ -433,7 +433,7 @@ public partial class MapGenerator : MonoBehaviour {
     }
 
     private void PlaceOptionSelector() {
-        RectTransform optionSelectorParentRect = options[(int)optionSelected].GetComponent<RectTransform>();
+        RectTransform optionSelectorParentRect = options[optionSelected].GetComponent<RectTransform>();
         float localY = optionSelectorParentRect.localPosition.y;
         float enumHeight = optionSelectorParentRect.sizeDelta.y;
         float heightOffset = (enumHeight) * 0.5f;
@@ -453,8 +453,8 @@ public partial class MapGenerator : MonoBehaviour {
         if (up)
             move = -1;
         int oldOption = optionSelected;
-        optionSelected = Mathf.Clamp((int)optionSelected + move, 0, options.Length - 1);
-        if (!options[(int)optionSelected].activeSelf)
+        optionSelected = Mathf.Clamp(optionSelected + move, 0, options.Length - 1);
+        if (!options[optionSelected].activeSelf)
             MoveOptionSelector(up);
         else if (optionSelected != oldOption) {
             optionSelectorBlue = !optionSelectorBlue;
@@ -579,7 +579,7 @@ public partial class MapGenerator : MonoBehaviour {
         if (up)
             move = -1;
         int oldOption = confirmOptionSelected;
-        confirmOptionSelected = Mathf.Clamp((int)confirmOptionSelected + move, 0, confirmOptions.Length - 1);
+        confirmOptionSelected = Mathf.Clamp(confirmOptionSelected + move, 0, confirmOptions.Length - 1);
         PlaceConfirmSelector();
         if (confirmOptionSelected != oldOption)
             AudioHandler.Instance.UIMove();
@@ -717,8 +717,8 @@ public partial class MapGenerator : MonoBehaviour {
         if (up)
             move = -1;
         int oldOption = resolutionOptionSelected;
-        resolutionOptionSelected = Mathf.Clamp((int)resolutionOptionSelected + move, 0, resolutionOptions.Length - 1);
-        if (!resolutionOptions[(int)resolutionOptionSelected].activeSelf)
+        resolutionOptionSelected = Mathf.Clamp(resolutionOptionSelected + move, 0, resolutionOptions.Length - 1);
+        if (!resolutionOptions[resolutionOptionSelected].activeSelf)
             MoveResolutionSelector(up);
         else if (resolutionOptionSelected != oldOption) {
             optionSelectorBlue = !optionSelectorBlue;
@@ -776,7 +776,7 @@ public partial class MapGenerator : MonoBehaviour {
 
     private void CheckAlert() {
         if (currentAlert == AlertMessages.None)
-            currentAlert = (AlertMessages)GameGlobals.Instance.GetAlertMessages();
+            currentAlert = GameGlobals.Instance.GetAlertMessages();
         if (currentAlert != AlertMessages.None) {
             switch (currentAlert) {
                 case AlertMessages.GooglyEyes:

@@ -42,7 +42,7 @@ public class PlayerManager : MonoBehaviour {
 				Debug.LogWarning( "PLAYER SPAWNER OF A NON_PLAYER COLOUR" );
 				break;
 			}
-			GameObject gameObj = (GameObject)Instantiate(prefabPlayer, spawner.transform.position, spawner.transform.rotation);
+			GameObject gameObj = Instantiate(prefabPlayer, spawner.transform.position, spawner.transform.rotation);
 			gameObj.transform.SetParent (this.transform);
 			gameObj.GetComponent<PlayerController> ().SetIndex (totalPlayersCount);
 			totalPlayersCount++;

@@ -189,11 +189,11 @@ public class Prefs : MonoBehaviour
     {
         byte[] bytes = Encoding.UTF8.GetBytes(s);
 
-        uint hash = (uint)2166136261;
+        uint hash = 2166136261;
         for (int i = 0; i < bytes.Length; ++i)
         {
             hash = hash ^ bytes[i];
-            hash *= (uint)16777619;
+            hash *= 16777619;
         }
 
         return hash;

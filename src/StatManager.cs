@@ -324,10 +324,10 @@ public class StatManager : MonoBehaviour {
 					averageTime += playerTime;
 					
 					// toughest level in the game
-					if((float)playerDeaths / (float)playerCompletes > hardestRatio){
+					if((float)playerDeaths / playerCompletes > hardestRatio){
 						hardestStage = data.Stage;
 						hardestLevel = data.Number;
-						hardestRatio = (float)playerDeaths / (float)playerCompletes;
+						hardestRatio = (float)playerDeaths / playerCompletes;
 					}
 					
 					// The level with the most completes ever
@@ -376,18 +376,18 @@ public class StatManager : MonoBehaviour {
 		}
 		
 		if(designersFired > 0)
-			fastestAverageTime /= (float)designersFired;
+			fastestAverageTime /= designersFired;
 
 		// unit: deaths per minute
 		float totalPlayTimeMin = 0.0f;
 		if (totalPlayTimeFlt > 0.0f && totalDeaths > 0) {
-			totalPlayTimeMin = ((float)totalDeaths) / (totalPlayTimeFlt / 60.0f);
+			totalPlayTimeMin = totalDeaths / (totalPlayTimeFlt / 60.0f);
 		}
 		
 		///////////////////////
 		/////////////////////// COMPLETION
 		
-		statValues[(int)StatValues.PercentageComplete] = 		((float)(levelsCompleted + levelsS) / ((float)levelsTotal * 2.0f) * 100).ToString("00.0") + "%";
+		statValues[(int)StatValues.PercentageComplete] = 		((float)(levelsCompleted + levelsS) / (levelsTotal * 2.0f) * 100).ToString("00.0") + "%";
 		statValues[(int)StatValues.SRanked] = 					levelsS.ToString("000") + "/" + (levelsTotal).ToString("000");
 		statValues[(int)StatValues.ARanked] = 					levelsA.ToString("000") + "/" + (levelsTotal).ToString("000");
 		statValues[(int)StatValues.BRanked] = 					levelsB.ToString("000") + "/" + (levelsTotal).ToString("000");

@@ -54,7 +54,7 @@ public class TrailManager : MonoBehaviour {
 			}
 		}
 		if(tempTrail == null){
-			tempTrail = (GameObject)Instantiate (trailPrefab, transform.position, transform.rotation);
+			tempTrail = Instantiate (trailPrefab, transform.position, transform.rotation);
 			tempTrail.transform.parent = trailHolder.transform;
 			trailElements.Add(tempTrail);
 		}

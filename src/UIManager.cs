@@ -100,7 +100,7 @@ public partial class UIManager : MonoBehaviour
 		if (rewiredInputManager == null) {
 		
 			Debug.Log ("********************* Created Input manager from prefab");
-			rewiredInputManager = (GameObject)Instantiate (rewiredInputManagerPrefab);
+			rewiredInputManager = Instantiate (rewiredInputManagerPrefab);
 		}
 
 		if (GameGlobals.Instance.CurrentLevel != null) // SOMETIMES STARTUP WILL HAPPEN HERE WHEN IT SHOULDN'T. BETTER TO DO IT HERE THEN INSIDE THE LEVELMANAGER
