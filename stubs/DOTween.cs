@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace DG {
-}
-
 namespace DG.Tweening {
 
 public enum Ease {
