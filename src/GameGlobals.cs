@@ -428,14 +428,13 @@ public class GameGlobals : MonoBehaviour {
 	}
 
 	public MapGenerator.AlertMessages GetAlertMessages() {
-		MapGenerator.AlertMessages m = MapGenerator.AlertMessages.None;
 		if (!Save.GetMessageShown(MapGenerator.AlertMessages.GooglyEyes) && Save.GooglyEyesUnlocked) {
 			return MapGenerator.AlertMessages.GooglyEyes;
 		}
 		if (!Save.GetMessageShown(MapGenerator.AlertMessages.AllCompleted) && AreAllLevelsCompleted()) {
 			return MapGenerator.AlertMessages.AllCompleted;
 		}
-		return m;
+		return MapGenerator.AlertMessages.None;
 	}
 
 	public void AlertSeen(MapGenerator.AlertMessages message) {
@@ -701,8 +700,7 @@ public class GameGlobals : MonoBehaviour {
 
 	public string VersionNumber {
 		get {
-			string o = I2.Loc.LocalizationManager.GetTermTranslation("UI_VERSION") + " " + GAME_MAJOR_VERSION + "." + GAME_MINOR_VERSION_1 + "." + GAME_MINOR_VERSION_2;
-			return o;
+			return I2.Loc.LocalizationManager.GetTermTranslation("UI_VERSION") + " " + GAME_MAJOR_VERSION + "." + GAME_MINOR_VERSION_1 + "." + GAME_MINOR_VERSION_2;
 		}
 	}
 

@@ -149,8 +149,7 @@ public class LevelData {
     {
         get
         {
-            float rtnValue = Prefs.GetFloat(mTimeString, MAX_TIME, Prefs.CloudResolveRule.Smaller);
-            return rtnValue;
+            return Prefs.GetFloat(mTimeString, MAX_TIME, Prefs.CloudResolveRule.Smaller);
         }
         set
         {
@@ -198,8 +197,7 @@ public class LevelData {
     {
         get
         {
-            float rtnValue = Prefs.GetFloat(mPlayTimeString, 0f, Prefs.CloudResolveRule.Larger);
-            return rtnValue;
+            return Prefs.GetFloat(mPlayTimeString, 0f, Prefs.CloudResolveRule.Larger);
         }
         set
         {
@@ -239,8 +237,7 @@ public class LevelData {
     {
         get
         {
-            int rtnValue = Prefs.GetInt(mPlayString, 0, Prefs.CloudResolveRule.Larger);
-            return rtnValue;
+            return Prefs.GetInt(mPlayString, 0, Prefs.CloudResolveRule.Larger);
         }
         set
         {
@@ -265,8 +262,7 @@ public class LevelData {
     {
         get
         {
-            int rtnValue = Prefs.GetInt(mTealDeathsString, 0, Prefs.CloudResolveRule.Larger);
-            return rtnValue;
+            return Prefs.GetInt(mTealDeathsString, 0, Prefs.CloudResolveRule.Larger);
         }
         set
         {
@@ -278,8 +274,7 @@ public class LevelData {
     {
         get
         {
-            int rtnValue = Prefs.GetInt(mOragneDeathsString, 0, Prefs.CloudResolveRule.Larger);
-            return rtnValue;
+            return Prefs.GetInt(mOragneDeathsString, 0, Prefs.CloudResolveRule.Larger);
         }
         set
         {
@@ -304,8 +299,7 @@ public class LevelData {
     {
         get
         {
-            int rtnValue = Prefs.GetInt(mCompleteString, 0, Prefs.CloudResolveRule.Larger);
-            return rtnValue;
+            return Prefs.GetInt(mCompleteString, 0, Prefs.CloudResolveRule.Larger);
         }
         set
         {

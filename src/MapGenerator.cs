@@ -728,8 +728,7 @@ public partial class MapGenerator : MonoBehaviour {
     }
 
     private void CycleMonitors() {
-        int monitorNumber = 0;
-        monitorNumber = PlayerPrefs.GetInt("UnitySelectMonitor");
+        int monitorNumber = PlayerPrefs.GetInt("UnitySelectMonitor");
         monitorNumber++;
         if (monitorNumber >= Display.displays.Length)
             monitorNumber = 0;

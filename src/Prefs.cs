@@ -217,21 +217,18 @@ public class Prefs : MonoBehaviour
 
     private int ResolveInt(string key, int defaultValue, CloudResolveRule rule)
     {
-        int val = GetValue(key, defaultValue);
-        return val;
+        return GetValue(key, defaultValue);
     }
 
     private float ResolveFloat(string key, float defaultValue, CloudResolveRule rule)
     {
-        float val = GetValue(key, defaultValue);
-        return val;
+        return GetValue(key, defaultValue);
 
     }
 
     private string ResolveString(string key, string defaultValue, CloudResolveRule rule)
     {
-        string val = GetValue(key, defaultValue);
-        return val;
+        return GetValue(key, defaultValue);
 
     }
 

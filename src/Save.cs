@@ -27,8 +27,7 @@ public static class Save
 	{
 		get
 		{
-			int rtnValue = Prefs.GetInt(LASTPLAYED_NUMBER, GameGlobals.Instance.Levels[0].Number, Prefs.CloudResolveRule.MultipleDifferences);
-			return rtnValue;
+			return Prefs.GetInt(LASTPLAYED_NUMBER, GameGlobals.Instance.Levels[0].Number, Prefs.CloudResolveRule.MultipleDifferences);
 		}
 		set
 		{
@@ -40,8 +39,7 @@ public static class Save
 	{
         get
         {
-            int rtnValue = Prefs.GetInt(LASTPLAYED_STAGE, GameGlobals.Instance.Levels[0].Stage, Prefs.CloudResolveRule.MultipleDifferences);
-            return rtnValue;
+            return Prefs.GetInt(LASTPLAYED_STAGE, GameGlobals.Instance.Levels[0].Stage, Prefs.CloudResolveRule.MultipleDifferences);
         }
         set
         {
@@ -53,8 +51,7 @@ public static class Save
     {
         get
         {
-            float rtnValue = PlayerPrefs.GetFloat(SFXVOLUME, 10f);
-            return rtnValue;
+            return PlayerPrefs.GetFloat(SFXVOLUME, 10f);
         }
         set
         {
@@ -66,8 +63,7 @@ public static class Save
     {
         get
         {
-            float rtnValue = PlayerPrefs.GetFloat(MUSICVOLUME, 10f);
-            return rtnValue;
+            return PlayerPrefs.GetFloat(MUSICVOLUME, 10f);
         }
         set
         {
@@ -79,8 +75,7 @@ public static class Save
     {
         get
         {
-            RenderEffects.RenderEffect rtnValue = (RenderEffects.RenderEffect) PlayerPrefs.GetInt(RENDERMODE, 0);
-            return rtnValue;
+            return (RenderEffects.RenderEffect) PlayerPrefs.GetInt(RENDERMODE, 0);
         }
         set
         {
@@ -161,8 +156,7 @@ public static class Save
     {
         get
         {
-            int rtnValue = PlayerPrefs.GetInt(LEVELSCOMPLETED, 0);
-            return rtnValue;
+            return PlayerPrefs.GetInt(LEVELSCOMPLETED, 0);
         }
         set
         {

@@ -210,9 +210,8 @@ public partial class logo : MonoBehaviour {
 	}
 
     Vector3 GetLocationForLevel(int stage, int number) {
-        Vector3 res = new Vector3((number - 1) * X_STEP + ((stage - 1) % 2 == 0 ? 0f : 512f) - xOffset, 
-                                  (stage - 1) * Y_STEP - yOffset, 
-                                  0f);
-        return res;
+        return new Vector3((number - 1) * X_STEP + ((stage - 1) % 2 == 0 ? 0f : 512f) - xOffset, 
+                           (stage - 1) * Y_STEP - yOffset, 
+                           0f);
     }
 }
