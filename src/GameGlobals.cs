@@ -690,12 +690,12 @@ public class GameGlobals : MonoBehaviour {
 	}
 
 	public static string FormatTimes(float timeIn) {
-		int preciseTimeR = (int) timeIn;
-		int m = preciseTimeR / 60;
-		int s = preciseTimeR % 60;
-		int h = (int) (timeIn * 100);
-		h = h % 100;
-		return string.Format ("{0:00}:{1:00}:{2:00}", m, s, h);
+		int wholeSeconds = (int) timeIn;
+		int minutes = wholeSeconds / 60;
+		int seconds = wholeSeconds % 60;
+		int hundredths = (int) (timeIn * 100);
+		hundredths = hundredths % 100;
+		return string.Format ("{0:00}:{1:00}:{2:00}", minutes, seconds, hundredths);
 	}
 
 	public string VersionNumber {

@@ -8,7 +8,7 @@ public class LevelData {
         private string mTimeString;
         private string mPlayTimeString;
         private string mTealDeathsString;
-        private string mOragneDeathsString;
+        private string mOrangeDeathsString;
         private string mCompleteString;
         private string mPlayString;
 
@@ -33,7 +33,7 @@ public class LevelData {
         mUnlockedString = UNLOCKED_PREFIX + filename;
         mTimeString = TIME_PREFIX + filename;
         mPlayTimeString = PLAYTIME_PREFIX + filename;
-        mOragneDeathsString = DEATHS_PREFIX + ORANGE_PREFIX + filename;
+        mOrangeDeathsString = DEATHS_PREFIX + ORANGE_PREFIX + filename;
         mTealDeathsString = DEATHS_PREFIX + TEAL_PREFIX + filename;
         mCompleteString = COMPLETE_PREFIX + filename;
         mPlayString = PLAY_PREFIX + filename;
@@ -274,11 +274,11 @@ public class LevelData {
     {
         get
         {
-            return Prefs.GetInt(mOragneDeathsString, 0, Prefs.CloudResolveRule.Larger);
+            return Prefs.GetInt(mOrangeDeathsString, 0, Prefs.CloudResolveRule.Larger);
         }
         set
         {
-            Prefs.SetInt(mOragneDeathsString, value);
+            Prefs.SetInt(mOrangeDeathsString, value);
         }
     }
 
@@ -315,7 +315,7 @@ public class LevelData {
         {
             Prefs.DeleteKey(mPlayTimeString);
             Prefs.DeleteKey(mTealDeathsString);
-            Prefs.DeleteKey(mOragneDeathsString);
+            Prefs.DeleteKey(mOrangeDeathsString);
             Prefs.DeleteKey(mCompleteString);
             Prefs.DeleteKey(mPlayString);
         }

@@ -33,9 +33,9 @@ public partial class MapGenerator {
                     StatManager.Instance.SwitchOnTicker();
                     TurnOnAbilityToSelect();
                     selectionImage.DOFade(1f, 0.5f);
-                    foreach (CanvasGroup orb in allMapHUD) {
-                        if (orb != null)
-                            orb.DOFade(1f, 0.5f);
+                    foreach (CanvasGroup hud in allMapHUD) {
+                        if (hud != null)
+                            hud.DOFade(1f, 0.5f);
                     }
                     State = MapState.Interactive;
                 }
@@ -143,7 +143,7 @@ public partial class MapGenerator {
     }
 
     private void MoveSelection(int number, int stage) {
-        if (IsValid(number, stage))
+        if (GetCircle(number, stage))
             UpdateLevelSelection(number, stage);
     }
 

@@ -211,9 +211,9 @@ public partial class MapGenerator : MonoBehaviour {
         }
         selectionObject.GetComponent<Canvas>().sortingOrder = 11;
         // Make everything clear
-        foreach (CanvasGroup orb in allMapHUD) {
-            if (orb != null)
-                orb.alpha = 0f;
+        foreach (CanvasGroup hud in allMapHUD) {
+            if (hud != null)
+                hud.alpha = 0f;
         }
         gradients.alpha = 0f;
         selectionImage.DOFade(0f, 0f);
@@ -235,7 +235,7 @@ public partial class MapGenerator : MonoBehaviour {
 
 
     private int GetWeight(int number, int stage) {
-        if (IsValid(number, stage) != null) {
+        if (GetCircle(number, stage) != null) {
             if (GameGlobals.Instance.GetLevel(stage, number).PlayerUnlocked) {
                 if (GameGlobals.Instance.GetLevel(stage, number).Rank == LevelData.PlayerRank.None)
                     return 2; else
@@ -252,9 +252,9 @@ public partial class MapGenerator : MonoBehaviour {
         if (GameGlobals.Instance.GetLevel(newLevelStage, newLevelNumber).Rank == LevelData.PlayerRank.None)
             return false;       // Don't unlock anything until preferred path is followed
 
-        FrontEndCircle status = IsValid(newLevelNumber, newLevelStage);
-        if (status)
-            status.UpdateColour();
+        FrontEndCircle circle = GetCircle(newLevelNumber, newLevelStage);
+        if (circle)
+            circle.UpdateColour();
         for (int i = 0; i < 6; i++) {
             newLevelNumber = selectionNumber; newLevelStage = selectionStage;
             switch (i) {
@@ -282,10 +282,10 @@ public partial class MapGenerator : MonoBehaviour {
                     break;
             }
 
-            status = IsValid(newLevelNumber, newLevelStage);
-            if (status && !GameGlobals.Instance.GetLevel(newLevelStage, newLevelNumber).PlayerUnlocked) {
+            circle = GetCircle(newLevelNumber, newLevelStage);
+            if (circle && !GameGlobals.Instance.GetLevel(newLevelStage, newLevelNumber).PlayerUnlocked) {
                 GameGlobals.Instance.GetLevel(newLevelStage, newLevelNumber).PlayerUnlocked = true;
-                status.Unlock(timer);
+                circle.Unlock(timer);
                 lastUnlockNumber = newLevelNumber;
                 lastUnlockStage = newLevelStage;
                 if (timer == 0) {
@@ -420,7 +420,7 @@ public partial class MapGenerator : MonoBehaviour {
         infoPanelHUD.DOFade(1f, 0.25f);        
     }
 
-    private FrontEndCircle IsValid(int levelNumber, int levelStage) {
+    private FrontEndCircle GetCircle(int levelNumber, int levelStage) {
         foreach (FrontEndCircle thisCircle in circles) {
             if (thisCircle.levelNumber == levelNumber && thisCircle.levelStage == levelStage)
                 return thisCircle;
@@ -435,8 +435,8 @@ public partial class MapGenerator : MonoBehaviour {
     private void PlaceOptionSelector() {
         RectTransform optionSelectorParentRect = options[optionSelected].GetComponent<RectTransform>();
         float localY = optionSelectorParentRect.localPosition.y;
-        float enumHeight = optionSelectorParentRect.sizeDelta.y;
-        float heightOffset = (enumHeight) * 0.5f;
+        float optionHeight = optionSelectorParentRect.sizeDelta.y;
+        float heightOffset = (optionHeight) * 0.5f;
         optionSelector.transform.localPosition = new Vector3(optionSelector.transform.localPosition.x, localY - heightOffset, 0f);
         optionSelectorImage.DOKill();
         if (optionSelectorBlue) {
@@ -562,8 +562,8 @@ public partial class MapGenerator : MonoBehaviour {
     private void PlaceConfirmSelector() {
         RectTransform optionSelectorParentRect = confirmOptions[confirmOptionSelected].GetComponent<RectTransform>();
         float localY = optionSelectorParentRect.localPosition.y;
-        float enumHeight = optionSelectorParentRect.sizeDelta.y;
-        float heightOffset = (enumHeight) * 0.5f;
+        float optionHeight = optionSelectorParentRect.sizeDelta.y;
+        float heightOffset = (optionHeight) * 0.5f;
         confirmSelector.transform.localPosition = new Vector3(confirmSelector.transform.localPosition.x, localY - heightOffset, 0f);
         confirmOptionSelectorImage.DOKill();
         if (confirmOptionSelected == 0) {
@@ -635,8 +635,8 @@ public partial class MapGenerator : MonoBehaviour {
     private void PlaceStatSelector() {
         RectTransform optionSelectorParentRect = statsOptions[statOptionSelected].GetComponent<RectTransform>();
         float localY = optionSelectorParentRect.localPosition.y;
-        float enumHeight = optionSelectorParentRect.sizeDelta.y;
-        float heightOffset = (enumHeight) * 0.5f;
+        float optionHeight = optionSelectorParentRect.sizeDelta.y;
+        float heightOffset = (optionHeight) * 0.5f;
         statsSelector.transform.localPosition = new Vector3(statsSelector.transform.localPosition.x, localY - heightOffset, 0f);
         statOptionSelectorImage.DOKill();
         if (statOptionSelected == 0) {
@@ -739,8 +739,8 @@ public partial class MapGenerator : MonoBehaviour {
     private void PlaceCreditsSelector() {
         RectTransform optionSelectorParentRect = creditsOptions[creditOptionSelected].GetComponent<RectTransform>();
         float localY = optionSelectorParentRect.localPosition.y;
-        float enumHeight = optionSelectorParentRect.sizeDelta.y;
-        float heightOffset = (enumHeight) * 0.5f;
+        float optionHeight = optionSelectorParentRect.sizeDelta.y;
+        float heightOffset = (optionHeight) * 0.5f;
         creditsSelector.transform.localPosition = new Vector3(creditsSelector.transform.localPosition.x, localY - heightOffset, 0f);
         creditOptionSelectorImage.DOKill();
         if (creditOptionSelected == 0) {

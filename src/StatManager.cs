@@ -277,12 +277,12 @@ public class StatManager : MonoBehaviour {
 		int slowestStage = 0;
 		float slowestTime = 0.0f;
 		
-		float averageTime = 0.0f;
+		float completionTime = 0.0f;
 		
 		float totalPlayTimeFlt = 0.0f;
 		int totalDeaths = 0;
 		
-		int designersFired = 0;
+		int timedLevels = 0;
 
 		float fastestAverageTime = 0.0f;
 
@@ -321,7 +321,7 @@ public class StatManager : MonoBehaviour {
 					
 					float playerTime = data.PlayerTime;
 					levelsCompleted++;
-					averageTime += playerTime;
+					completionTime += playerTime;
 					
 					// toughest level in the game
 					if((float)playerDeaths / playerCompletes > hardestRatio){
@@ -354,7 +354,7 @@ public class StatManager : MonoBehaviour {
 
 					if(playerTime != LevelData.MAX_TIME){
 						fastestAverageTime += playerTime;
-						designersFired++;
+						timedLevels++;
 					}
 					
 					switch(data.Rank){
@@ -375,13 +375,13 @@ public class StatManager : MonoBehaviour {
 			}
 		}
 		
-		if(designersFired > 0)
-			fastestAverageTime /= designersFired;
+		if(timedLevels > 0)
+			fastestAverageTime /= timedLevels;
 
 		// unit: deaths per minute
-		float totalPlayTimeMin = 0.0f;
+		float deathsPerMinute = 0.0f;
 		if (totalPlayTimeFlt > 0.0f && totalDeaths > 0) {
-			totalPlayTimeMin = totalDeaths / (totalPlayTimeFlt / 60.0f);
+			deathsPerMinute = totalDeaths / (totalPlayTimeFlt / 60.0f);
 		}
 		
 		///////////////////////
@@ -394,7 +394,7 @@ public class StatManager : MonoBehaviour {
 		statValues[(int)StatValues.Completed] = 				levelsCompleted.ToString("000") + "/" + (levelsTotal).ToString("000");
 		statValues[(int)StatValues.Unlocked] = 					levelsUnlocked.ToString("000") + "/" + (levelsTotal).ToString("000");
 		if(levelsCompleted == levelsTotal){
-			statValues[(int)StatValues.CompletionTime] = 		GameGlobals.FormatTimes(averageTime);
+			statValues[(int)StatValues.CompletionTime] = 		GameGlobals.FormatTimes(completionTime);
 		} else {
 			statValues[(int)StatValues.CompletionTime] = 		NA_STRING;
 		}
@@ -404,7 +404,7 @@ public class StatManager : MonoBehaviour {
 		
 		if(totalPlayTimeFlt > 0.0f){
 			statValues[(int)StatValues.TotalPlayTime] =		 	GameGlobals.FormatTimes(totalPlayTimeFlt);
-			statValues[(int)StatValues.DeathsPerMinute] = 		totalPlayTimeMin.ToString("00.00");
+			statValues[(int)StatValues.DeathsPerMinute] = 		deathsPerMinute.ToString("00.00");
 		}else{
 			statValues[(int)StatValues.TotalPlayTime] =		 	NA_STRING;
 			statValues[(int)StatValues.DeathsPerMinute] = 		NA_STRING;
@@ -467,7 +467,7 @@ public class StatManager : MonoBehaviour {
 			statValues[(int)StatValues.SlowestAmount] =			string.Empty;
 		}	
 		
-		if(designersFired > 0){
+		if(timedLevels > 0){
 			statValues[(int)StatValues.AverageSpeed] = 			GameGlobals.FormatTimes(fastestAverageTime);
 		}else{
 			statValues[(int)StatValues.AverageSpeed] = 			NA_STRING;
