@@ -376,7 +376,7 @@ public class AudioHandler : MonoBehaviour
 
     public void UIUnPause()
     {
-        MasterAudio.PlaySoundAndForget(UI_PAUSE);
+        MasterAudio.PlaySoundAndForget(UI_UNPAUSE);
     }
 
     //**************************************************

@@ -648,14 +648,14 @@ public partial class MapGenerator : MonoBehaviour {
     }
 
     private void UpdateStatsScroll() {
-        statScrollOffset = Mathf.SmoothDamp(statScrollOffset, statScrollOffsetTarget, ref statScrollVelocity, 0.25f);
+        statScrollOffset = Mathf.SmoothDamp(statScrollOffset, statScrollOffsetTarget, ref statScrollVelocity, SCROLL_SMOOTH_TIME);
         statItemContainer.transform.localPosition = new Vector3(statItemContainer.transform.localPosition.x, statScrollOffset, 0f);
     }
 
     private void MoveStatList (bool up) {
-        float move = -6;
+        float move = -SMOOTH_SCROLL_SPEED;
         if (up)
-            move = 6;
+            move = SMOOTH_SCROLL_SPEED;
         statScrollOffsetTarget = Mathf.Clamp(statScrollOffsetTarget - move, 0, statContainerRectTransform.rect.height - statItemContainerMask.rect.height);
     }
 
@@ -707,7 +707,7 @@ public partial class MapGenerator : MonoBehaviour {
     }
 
     private void UpdateResolutionScroll() {
-        resolutionScrollOffset = Mathf.SmoothDamp(resolutionScrollOffset, resolutionScrollOffsetTarget, ref resolutionScrollOffsetVelocity, 0.25f);
+        resolutionScrollOffset = Mathf.SmoothDamp(resolutionScrollOffset, resolutionScrollOffsetTarget, ref resolutionScrollOffsetVelocity, SCROLL_SMOOTH_TIME);
         resolutionSelector.transform.localPosition = new Vector3(resolutionSelector.transform.localPosition.x, resolutionSelectorOffset + resolutionScrollOffset, 0f);
         resolutionItemContainer.transform.localPosition = new Vector3(resolutionItemContainer.transform.localPosition.x, resolutionScrollOffset, 0f);
     }
@@ -758,14 +758,14 @@ public partial class MapGenerator : MonoBehaviour {
         creditInteractTimer += Time.deltaTime;
         if (creditInteractTimer > 2f)
             MoveCredits(false, true);
-        creditScrollOffset = Mathf.SmoothDamp(creditScrollOffset, creditScrollOffsetTarget, ref creditScrollVelocity, 0.25f);
+        creditScrollOffset = Mathf.SmoothDamp(creditScrollOffset, creditScrollOffsetTarget, ref creditScrollVelocity, SCROLL_SMOOTH_TIME);
         creditContainer.transform.localPosition = new Vector3(creditContainer.transform.localPosition.x, creditScrollOffset, 0f);
     }
 
     private void MoveCredits(bool up, bool automated) {
-        float move = -6;
+        float move = -SMOOTH_SCROLL_SPEED;
         if (up)
-            move = 6;
+            move = SMOOTH_SCROLL_SPEED;
         if (automated)
             move *= 0.1f;
         else
